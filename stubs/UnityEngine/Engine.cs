@@ -19,7 +19,7 @@ namespace UnityEngine
         static GameObject pointed;
         static int frameCount;
 
-        internal static IEnumerable<T> Active<T>() =>
+        internal static List<T> Active<T>() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
         public static void Frame(float seconds = 1f / 60)
@@ -94,7 +94,7 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            var colliders = Active<Collider>().ToList();
+            var colliders = Active<Collider>();
             var now = new HashSet<(Collider, Collider)>();
             for (var i = 0; i < colliders.Count; i++)
                 for (var j = i + 1; j < colliders.Count; j++)
