@@ -62,9 +62,10 @@ namespace UnityEngine
         {
             hitInfo = default;
             var nearest = maxDistance;
+            var unit = direction.normalized;
             foreach (var collider in Engine.Active<Collider>())
             {
-                if (collider.Entry(origin, direction.normalized) is float distance && distance <= nearest)
+                if (collider.Entry(origin, unit) is float distance && distance <= nearest)
                 {
                     nearest = distance;
                     hitInfo.collider = collider;
