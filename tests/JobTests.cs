@@ -209,6 +209,7 @@ public class JobTests
     [Fact]
     public void DeadEnemiesGoAfterTwoSecondsAndTheBossTakesTenHitsAndReloads()
     {
+        var console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
         Load("Entorno");
@@ -216,6 +217,7 @@ public class JobTests
         mele.RecibirGolpe();
         mele.RecibirGolpe();
         Assert.True(Animator("EnemigoMele", "Muerto"));
+        Console.SetOut(console);
         Assert.Contains("sound: EnemigoMele", output.ToString());
         Play(121);
         Assert.Null(Find("EnemigoMele"));
