@@ -66,7 +66,10 @@ public class EnemyScript : MonoBehaviour
     void Update()
     {
         Vector3 targetPosition = new Vector3(target.position.x, this.transform.position.y, target.position.z);
-        this.transform.LookAt(targetPosition);
+        if (!estaMuerto)
+        {
+            this.transform.LookAt(targetPosition);
+        }
 
         // The current state's action runs before the transitions below, so a state change takes
         // effect on the next frame.

@@ -219,7 +219,11 @@ public class JobTests
         Assert.True(Animator("EnemigoMele", "Muerto"));
         Console.SetOut(console);
         Assert.Contains("sound: EnemigoMele", output.ToString());
-        Play(121);
+        var facing = Find("EnemigoMele").transform.forward;
+        Put("Player", 20, 0);
+        Play();
+        Assert.Equal(facing, Find("EnemigoMele").transform.forward);
+        Play(120);
         Assert.Null(Find("EnemigoMele"));
 
         var player = Find("Player");
