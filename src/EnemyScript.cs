@@ -202,11 +202,10 @@ public class EnemyScript : MonoBehaviour
         {
             Vector3 targetPosition = new Vector3(target.position.x, this.transform.position.y, target.position.z);
             this.transform.LookAt(targetPosition);
-            // A plain distance, compared directly with the stop distances.
-            float distanceSqr = Vector3.Distance(this.transform.position, target.position);
+            float distance = Vector3.Distance(this.transform.position, target.position);
             if (tagDelObjeto == "EnemigoMele"|| tagDelObjeto == "Boss")
             {
-                if (distanceSqr > stopDistanceMele)
+                if (distance > stopDistanceMele)
                 {
                     myRigidbody.velocity = this.transform.forward * moveSpeed;
                 }
@@ -217,7 +216,7 @@ public class EnemyScript : MonoBehaviour
             }
             else if(tagDelObjeto == "EnemigoRango")
             {
-                if (distanceSqr > stopDistanceRango)
+                if (distance > stopDistanceRango)
                 {
                     myRigidbody.velocity = this.transform.forward * moveSpeed;
                 }
