@@ -7,8 +7,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of ../shared/JOBS.md, played through the example's scenes frame by frame.</summary>
-public class JobTests
+/// <summary>The game played through the example's scenes frame by frame.</summary>
+public class GameTests
 {
     static readonly KeyCode[] Click = [KeyCode.Mouse0];
 
